@@ -209,7 +209,7 @@ public class BrickManager : MonoBehaviour
                 GameManager.Instance.GameWin();
             }
         }
-        StartCoroutine(ChangementLevel());
+        if (lvlNumber != 0) StartCoroutine(ChangementLevel());
     }
 
    
