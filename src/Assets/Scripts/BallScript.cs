@@ -16,7 +16,7 @@ public class BallScript : MonoBehaviour
     
     private bool ballPlaying = false;
     private bool readyToFire = false;
-    public PlayerConrols controls;
+    public PlayerControls controls;
     private Vector2 saveBallVelocity;
     public float currentSpeed;
     public int totalBrick;
@@ -24,7 +24,7 @@ public class BallScript : MonoBehaviour
 
     void Awake()
     {
-        controls = new PlayerConrols();
+        controls = new PlayerControls();
         controls.Player.Fire.performed += ctx => HandleFirePressed(ctx);
         StartCoroutine(ChangementLevel());
         StartCoroutine(Reglage());

@@ -1,15 +1,15 @@
-// Écrit à la main dans la forme de la classe que l'Input System génère depuis l'asset d'actions PlayerConrols.
+// Écrit à la main dans la forme de la classe que l'Input System génère depuis l'asset d'actions PlayerControls.
 using UnityEngine.InputSystem;
 
-public class PlayerConrols
+public class PlayerControls
 {
     // Action map "Player"
     private readonly InputAction m_Player_Fire = new InputAction("Fire", binding: "<Keyboard>/space");
 
     public struct PlayerActions
     {
-        private PlayerConrols m_Wrapper;
-        public PlayerActions(PlayerConrols wrapper) { m_Wrapper = wrapper; }
+        private PlayerControls m_Wrapper;
+        public PlayerActions(PlayerControls wrapper) { m_Wrapper = wrapper; }
         public InputAction Fire => m_Wrapper.m_Player_Fire;
         public void Enable() { Fire.Enable(); }
         public void Disable() { Fire.Disable(); }
