@@ -107,7 +107,7 @@ public class BallScript : MonoBehaviour
         yield return new WaitForSeconds(1f); // Temps entre chaque fois
         if (ball.velocity.y == 0)
         {
-            ball.AddForce((ballVelocity / 2), ForceMode2D.Impulse);
+            ball.AddForce(ballVelocity / 2, ForceMode2D.Impulse);
         }
         StartCoroutine(Reglage());
     }
