@@ -120,10 +120,9 @@ public class Transform : Component
 {
     internal Vector3 local;
     internal List<Transform> children = new();
-    Transform up;
     public Vector3 eulerAngles;
-    public Transform parent { get => up; set { up = value; value?.children.Add(this); } }
-    public Vector3 position { get => up == null ? local : up.position + local; set => local = up == null ? value : value - up.position; }
+    public Transform parent { get; set { field = value; value?.children.Add(this); } }
+    public Vector3 position { get => parent == null ? local : parent.position + local; set => local = parent == null ? value : value - parent.position; }
 }
 
 public class MonoBehaviour : Component
